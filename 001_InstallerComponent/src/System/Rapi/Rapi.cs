@@ -23,6 +23,12 @@ namespace System.Rapi
         private const short CREATE_ALWAYS = 2;
         private const short OPEN_EXISTING = 3;
 
+        // Platform ids of the OS version structure; SystemVersion.Is16Bit relies on this order.
+        internal const uint VER_PLATFORM_WIN32s = 0;
+        internal const uint VER_PLATFORM_WIN32_WINDOWS = 1;
+        internal const uint VER_PLATFORM_WIN32_NT = 2;
+        internal const uint VER_PLATFORM_WIN32_CE = 3;
+
         [DllImport("rapi.dll", CharSet = CharSet.Unicode)]
         private static extern int CeCopyFile(
                 string lpFromPathName,
