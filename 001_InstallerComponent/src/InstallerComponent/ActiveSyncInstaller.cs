@@ -114,9 +114,10 @@ namespace InstallerComponent
 				string appmgrPath = AppManagerPath();
 				if (appmgrPath != null)
 				{
-					// Path and argument are each wrapped in quotes so paths with spaces stay one
-					// token; a null argument passes an empty argument string.
-					Process.Start(string.Format(@"""{0}""", appmgrPath), arg == null ? "" : string.Format(@"""{0}""", arg));
+					// The argument is wrapped in quotes so a path with spaces stays one token; the
+					// program's path is the file name itself and needs none. A null argument passes
+					// an empty argument string.
+					Process.Start(appmgrPath, arg == null ? "" : string.Format(@"""{0}""", arg));
 					return;
 				}
 			}

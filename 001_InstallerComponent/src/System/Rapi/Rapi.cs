@@ -380,9 +380,9 @@ namespace System.Rapi
                 string p = AppManagerPath();
                 if (!string.IsNullOrEmpty(p))
                 {
-                    // The path and the argument are each wrapped in quotes so that spaces are
-                    // kept. A null argument passes an empty command line.
-                    Process.Start(string.Format(@"""{0}""", p), arg == null ? "" : string.Format(@"""{0}""", arg));
+                    // The argument is wrapped in quotes so that spaces are kept; the path is the
+                    // file name itself and needs none. A null argument passes an empty command line.
+                    Process.Start(p, arg == null ? "" : string.Format(@"""{0}""", arg));
                     return true;
                 }
             }
