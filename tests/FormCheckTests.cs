@@ -17,7 +17,9 @@ namespace Tests
         {
             Assembly setup = typeof(FormCheck).Assembly;
             // Main returns once the window, all checks passed, has closed itself.
-            setup.EntryPoint.Invoke(null, null);
+            Thread start = new Thread(() => setup.EntryPoint.Invoke(null, null)) { IsBackground = true };
+            start.Start();
+            Assert.True(start.Join(30000));
             string log = WaitForLog("CAB files:");
             Assert.Contains("setup file: " + Path.Combine(Path.GetDirectoryName(setup.Location), "Setup.ini"), log);
             Assert.Contains("Component: Sudoku", log);
@@ -129,7 +131,7 @@ namespace Tests
                 form.IniPath = Path.Combine(Root, "my setup.ini");
                 File.WriteAllText(form.IniPath, "[CEAppManager]\r\nComponent = Game\r\n[Game]\r\nCabFiles = Game.CAB\r\n");
                 form.Show();
-                ((Button)form.Controls["buttonInstall"]).PerformClick();
+                Assert.False(ShowsMessageBox(((Button)form.Controls["buttonInstall"]).PerformClick));
                 string log = WaitForLog("CAB files:");
                 Assert.Contains("setup file: " + form.IniPath + "\n", log);
                 Assert.Contains("CAB files: Game.CAB", log);
@@ -142,26 +144,9 @@ namespace Tests
             RegisterAppManager(Path.Combine(Root, "missing"));
             NoDevice();
             using (FormCheck form = new FormCheck())
-            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 form.Show();
-                string box = null;
-                timer.Tick += delegate
-                {
-                    foreach (Form open in Application.OpenForms)
-                    {
-                        if (open != form)
-                        {
-                            box = open.GetType().Name;
-                            open.Close();
-                            timer.Stop();
-                            return;
-                        }
-                    }
-                };
-                timer.Start();
-                ((Button)form.Controls["buttonInstall"]).PerformClick();
-                Assert.Equal("MessageBoxForm", box);
+                Assert.True(ShowsMessageBox(((Button)form.Controls["buttonInstall"]).PerformClick));
             }
         }
 

@@ -107,6 +107,30 @@ namespace Tests
             return File.Exists(AppManagerLog) ? File.ReadAllText(AppManagerLog) : "";
         }
 
+        /// <summary>Runs action, closing each message box that it shows; whether it showed one.</summary>
+        protected static bool ShowsMessageBox(Action action)
+        {
+            bool shown = false;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form open in Application.OpenForms)
+                    {
+                        if (open.Modal)
+                        {
+                            shown = true;
+                            open.Close();
+                            return;
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return shown;
+        }
+
         protected static CheckLine Line(FormCheck form, string name)
         {
             return (CheckLine)form.Controls[name];
