@@ -58,6 +58,7 @@ namespace Tests
             Assert.Equal(new Version(4, 5, 0, 0), Rapi.ActiveSyncVersion());
             Assert.True(Rapi.IsConnected);
             Rapi.Disconnect();
+            Assert.Equal(21234u, Rapi.GetOSInfo().BuildNumber);
             NoDevice();
             Assert.False(Rapi.IsConnected);
 

@@ -10,20 +10,25 @@
 #include <stdlib.h>
 #include <string.h>
 
-/* OSVERSIONINFO as Rapi.cs declares it (CEOSVERSIONINFO): five uints and 128 ANSI chars. */
+/* OSVERSIONINFOW: five DWORDs and the wide text of 128 WCHARs; its size is checked. */
 typedef struct {
     unsigned int size, major, minor, build, platform;
-    char csd[128];
+    unsigned short csd[128];
 } VERSIONINFO;
 
 int GetVersionEx(VERSIONINFO *info)
 {
     const char *v = getenv("WINDOWS_VERSION");
+    char csd[128] = "";
+    size_t i;
     if (info == NULL || info->size != sizeof(*info))
         return 0;
-    info->csd[0] = '\0';
-    return sscanf(v ? v : "2 5 1 2600 Service Pack 3", "%u %u %u %u %127[^\n]",
-                  &info->platform, &info->major, &info->minor, &info->build, info->csd) >= 4;
+    if (sscanf(v ? v : "2 5 1 2600 Service Pack 3", "%u %u %u %u %127[^\n]",
+               &info->platform, &info->major, &info->minor, &info->build, csd) < 4)
+        return 0;
+    for (i = 0; i <= strlen(csd); i++)
+        info->csd[i] = (unsigned char)csd[i];
+    return 1;
 }
 
 /* The texts of the error codes that the rapi.dll stand-in gives. */
@@ -32,6 +37,7 @@ static const struct { unsigned int code; const char *text; } messages[] = {
     { 6, "The handle is invalid." },
     { 13, "The data is invalid." },
     { 14, "Not enough storage is available to complete this operation." },
+    { 87, "The parameter is incorrect." },
     { 234, "More data is available." },
     { 259, "No more data is available." },
     { 1167, "The device is not connected." },

@@ -2,7 +2,8 @@
  * Stand-in for the device side of rapi.dll, ActiveSync's remote API to a connected Windows CE
  * device. Built as bin/librapi.so by stubs/run, which puts it on LD_LIBRARY_PATH.
  *
- * The device is the folder that RAPI_DEVICE names; without that folder no device answers.
+ * The device is the folder that RAPI_DEVICE names; without that folder no device answers, and
+ * it answers only from a CeRapiInit to the CeRapiUninit after it.
  *   <device>/os                        the device's OS: "platform major minor build text"
  *   <device>/registry/<root>/<key>/... a folder per key (HKEY_LOCAL_MACHINE, ...), a file per
  *                                      value; names are matched regardless of case
@@ -20,6 +21,7 @@
 #define ERROR_INVALID_HANDLE 6
 #define ERROR_INVALID_DATA 13
 #define ERROR_OUTOFMEMORY 14
+#define ERROR_INVALID_PARAMETER 87
 #define ERROR_MORE_DATA 234
 #define ERROR_NO_MORE_ITEMS 259
 #define ERROR_DEVICE_NOT_CONNECTED 1167
@@ -28,27 +30,31 @@
 #define MAX_KEYS 256
 
 static int last_error;
+static int initialized;         /* from a CeRapiInit that found the device until CeRapiUninit */
 static char *keys[MAX_KEYS];    /* the folder of each open key; its handle is the index + 1 */
 
 static const char *device(void)
 {
     const char *folder = getenv("RAPI_DEVICE");
     struct stat st;
-    if (folder == NULL || stat(folder, &st) != 0 || !S_ISDIR(st.st_mode))
+    if (!initialized || folder == NULL || stat(folder, &st) != 0 || !S_ISDIR(st.st_mode))
         return NULL;
     return folder;
 }
 
 int CeRapiInit(void)
 {
+    initialized = 1;
     if (device() != NULL)
         return 0;
+    initialized = 0;
     last_error = ERROR_DEVICE_NOT_CONNECTED;
     return E_FAIL;
 }
 
 int CeRapiUninit(void)
 {
+    initialized = 0;
     return 0;
 }
 
@@ -57,38 +63,7 @@ int CeRapiGetError(void)
     return last_error;
 }
 
-/* CEOSVERSIONINFO as Rapi.cs declares it: five uints and 128 ANSI chars. */
-typedef struct {
-    uint32_t size, major, minor, build, platform;
-    char csd[128];
-} CEOSVERSIONINFO;
-
-int CeGetVersionEx(CEOSVERSIONINFO *info)
-{
-    char path[4096];
-    FILE *f;
-    int n;
-    if (device() == NULL) {
-        last_error = ERROR_DEVICE_NOT_CONNECTED;
-        return 0;
-    }
-    snprintf(path, sizeof(path), "%s/os", device());
-    if ((f = fopen(path, "r")) == NULL) {
-        last_error = ERROR_FILE_NOT_FOUND;
-        return 0;
-    }
-    info->csd[0] = '\0';
-    n = fscanf(f, "%u %u %u %u %127[^\n]", &info->platform, &info->major, &info->minor,
-               &info->build, info->csd);
-    fclose(f);
-    if (n < 4) {
-        last_error = ERROR_INVALID_DATA;
-        return 0;
-    }
-    return 1;
-}
-
-/* Converts between UTF-8 (the folder's names) and UTF-16 (the names that Rapi.cs hands over);
+/* Converts between UTF-8 (the folder's files) and UTF-16 (the names and texts of Rapi.cs);
  * the length of the output in bytes, or -1 when it doesn't fit. */
 static size_t convert(const char *to, const char *from, const char *in, size_t length,
                       char *out, size_t capacity)
@@ -101,6 +76,43 @@ static size_t convert(const char *to, const char *from, const char *in, size_t l
     r = iconv(cd, &ip, &il, &op, &ol);
     iconv_close(cd);
     return r == (size_t)-1 ? (size_t)-1 : capacity - ol;
+}
+
+/* CEOSVERSIONINFO: five DWORDs and the wide text of 128 WCHARs; its size is checked. */
+typedef struct {
+    uint32_t size, major, minor, build, platform;
+    uint16_t csd[128];
+} CEOSVERSIONINFO;
+
+int CeGetVersionEx(CEOSVERSIONINFO *info)
+{
+    char path[4096], csd[128] = "";
+    FILE *f;
+    int n;
+    size_t length;
+    if (device() == NULL) {
+        last_error = ERROR_DEVICE_NOT_CONNECTED;
+        return 0;
+    }
+    if (info->size != sizeof(*info)) {
+        last_error = ERROR_INVALID_PARAMETER;
+        return 0;
+    }
+    snprintf(path, sizeof(path), "%s/os", device());
+    if ((f = fopen(path, "r")) == NULL) {
+        last_error = ERROR_FILE_NOT_FOUND;
+        return 0;
+    }
+    n = fscanf(f, "%u %u %u %u %127[^\n]", &info->platform, &info->major, &info->minor,
+               &info->build, csd);
+    fclose(f);
+    length = convert("UTF-16LE", "UTF-8", csd, strlen(csd), (char *)info->csd, sizeof(info->csd) - 2);
+    if (n < 4 || length == (size_t)-1) {
+        last_error = ERROR_INVALID_DATA;
+        return 0;
+    }
+    info->csd[length / 2] = 0;
+    return 1;
 }
 
 /* The folder of an open key or root key, or NULL; the caller frees it. */
@@ -178,16 +190,17 @@ int CeRegCloseKey(uint32_t hkey)
     return 0;
 }
 
-/* The values are the key folder's files, in the order of their names. Rapi.cs hands a reference
- * to a managed array that holds no buffer as data, so only the data's size and type are told. */
+/* The values are the key folder's files, in the order of their names, and their data the files'
+ * contents. Data is copied only where data is not NULL, and needs room for all of it. */
 int CeRegEnumValue(uint32_t hkey, int index, uint16_t *name, int *name_length, int reserved,
-                   int *type, void *data, int *data_length)
+                   int *type, unsigned char *data, int *data_length)
 {
     char *folder = key_folder(hkey), path[4096];
     struct dirent **entries;
     struct stat st;
     int n, i, count = 0, result = ERROR_NO_MORE_ITEMS;
     size_t length;
+    FILE *f;
     if (folder == NULL)
         return key_error();
     n = scandir(folder, &entries, NULL, alphasort);
@@ -202,8 +215,17 @@ int CeRegEnumValue(uint32_t hkey, int index, uint16_t *name, int *name_length, i
                 name[length / 2] = 0;
                 *name_length = (int)(length / 2);
                 *type = REG_BINARY;
-                *data_length = (int)st.st_size;
                 result = 0;
+                if (data != NULL && *data_length < st.st_size) {
+                    result = ERROR_MORE_DATA;
+                } else if (data != NULL) {
+                    f = fopen(path, "rb");
+                    if (f == NULL || fread(data, 1, (size_t)st.st_size, f) != (size_t)st.st_size)
+                        result = ERROR_INVALID_DATA;
+                    if (f != NULL)
+                        fclose(f);
+                }
+                *data_length = (int)st.st_size;
             }
         }
         free(entries[i]);

@@ -72,7 +72,7 @@ namespace System.Rapi
         
         [DllImport("rapi.dll")]
         static extern bool CeGetVersionEx([In, Out] ref CEOSVERSIONINFO ceosver);
-        [DllImport("Kernel32.dll")]
+        [DllImport("Kernel32.dll", CharSet = CharSet.Unicode)]
         static extern bool GetVersionEx([In, Out] ref CEOSVERSIONINFO ceosver);
 
         [DllImport("rapi.dll", CharSet = CharSet.Unicode, SetLastError = true)]
@@ -144,7 +144,7 @@ namespace System.Rapi
 
         /// <summary>
         /// The result is cached. CeRapiInit is called again only while no success has been recorded
-        /// or when force is true. A return of 0 counts as success.
+        /// since the last disconnect, or when force is true. A return of 0 counts as success.
         /// </summary>
         internal static bool Init(bool force) {
             if (!_isInit || force)
@@ -181,6 +181,7 @@ namespace System.Rapi
         internal static void DisconnectSync()
         {
             CeRapiUninit();
+            _isInit = false;
         }
 
         /// <summary>
@@ -275,6 +276,7 @@ namespace System.Rapi
             }
         }
 
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         private struct CEOSVERSIONINFO
         {
             public uint dwOSVersionInfoSize;
@@ -555,7 +557,7 @@ namespace System.Rapi
           ref int iValueNameLen,
           int iReservedZero,
           ref int iType,
-          ref byte[] byData,
+          byte[] byData,
           ref int iDataLen);
 
 
@@ -673,7 +675,7 @@ namespace System.Rapi
                         _hkey,
                         index,
                         b,
-                        ref mem, 0, ref dwCur, ref data, ref idx);
+                        ref mem, 0, ref dwCur, data, ref idx);
                     if (lCur == ERROR_NO_MORE_ITEMS)
                     {
                         break;
