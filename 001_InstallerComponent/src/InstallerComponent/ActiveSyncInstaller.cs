@@ -36,15 +36,15 @@ namespace InstallerComponent
 				SetupIni = Path.GetDirectoryName(SetupIni);
 				SetupIni = Path.Combine(SetupIni, "Setup.ini");
 				string ppc = Context.Parameters["PPC"];
+				// Stored whatever its value, and before the device setup can fail, so
+				// OnAfterUninstall decides from the same parameter the install saw.
+				savedState["PPC"] = ppc;
 				// Only the exact string "1" starts the device setup; a missing parameter is null
 				// and skips it.
 				if (ppc == "1")
 				{
 					RunSetup();
 				}
-				// Stored whatever its value, so OnAfterUninstall decides from the same parameter
-				// the install saw.
-				savedState["PPC"] = ppc;
 			}
 			catch (Exception ex)
 			{
@@ -96,8 +96,8 @@ namespace InstallerComponent
 			// A missing registry key or a failed read gives null instead of an exception.
 			try
 			{
-				RegistryKey regAppMgr = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\CEAppMgr.exe");
-				return regAppMgr.GetValue("") as string;
+				using (RegistryKey regAppMgr = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\CEAppMgr.exe"))
+					return regAppMgr.GetValue("") as string;
 			}
 			catch
 			{
@@ -111,6 +111,8 @@ namespace InstallerComponent
 			try
 			{
 				RegistryKey regAppMgr = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\CEAppMgr.exe");
+				if (regAppMgr != null)
+					regAppMgr.Close();
 				string appmgrPath = AppManagerPath();
 				if (appmgrPath != null)
 				{

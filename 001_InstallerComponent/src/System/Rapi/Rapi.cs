@@ -112,7 +112,7 @@ namespace System.Rapi
             return GetErrorMessage(lastError);
         }
 
-        private static string GetErrorMessage(int nLastError)
+        internal static string GetErrorMessage(int nLastError)
         {
             IntPtr msgBuffer = IntPtr.Zero;
             // 4864 is 0x1300: allocate the buffer, ignore inserts, and take the message from the
@@ -235,6 +235,8 @@ namespace System.Rapi
                 bool result = _waiter.WaitOne(MaxTime, true);
                 if (!result)
                     _thread.Abort();
+                else
+                    _waiter.Close();
                 return _result;
             }
 
@@ -365,8 +367,8 @@ namespace System.Rapi
         {
             try
             {
-                RegistryKey k = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\CEAppMgr.exe");
-                return k.GetValue("") as string;
+                using (RegistryKey k = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\CEAppMgr.exe"))
+                    return k.GetValue("") as string;
             }
             catch
             {
@@ -379,6 +381,8 @@ namespace System.Rapi
             try
             {
                 RegistryKey k = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\CEAppMgr.exe");
+                if (k != null)
+                    k.Close();
                 string p = AppManagerPath();
                 if (!string.IsNullOrEmpty(p))
                 {
@@ -582,8 +586,8 @@ namespace System.Rapi
         }
 
         /// <summary>
-        /// Releases the device handle of a key returned by OpenSubKey. Root keys are skipped
-        /// because their _isOpen is false.
+        /// Releases the device handle of a key returned by OpenSubKey. Root keys, and keys already
+        /// closed, are skipped because their _isOpen is false.
         /// </summary>
         ~RRegistryKey()
         {
@@ -615,7 +619,10 @@ namespace System.Rapi
         public void Close()
         {
             if (_isOpen)
+            {
                 CeRegCloseKey(_hkey);
+                _isOpen = false;
+            }
         }
 
         /// <summary>
@@ -664,7 +671,7 @@ namespace System.Rapi
                 StringBuilder b;
 
                 // Values are fetched one index at a time until the device reports
-                // ERROR_NO_MORE_ITEMS (259). Any other error code throws.
+                // ERROR_NO_MORE_ITEMS (259). Any other error code throws with that code's message.
                 while (true)
                 {
                     // A new buffer is created and mem is reset to 256 on every pass, because the
@@ -682,7 +689,7 @@ namespace System.Rapi
                     }
                     else if (lCur != ERROR_SUCCESS)
                     {
-                        Rapi.ThrowLastException();
+                        throw new Exception(Rapi.GetErrorMessage(lCur));
                     }
                     yield return b.ToString();
 
