@@ -501,13 +501,13 @@ namespace System.Rapi
         {
             get
             {
-                RRegistryKey s = RRegistry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\.NETCompactFramework");
-                if (s == null)
+                RRegistryKey key = RRegistry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\.NETCompactFramework");
+                if (key == null)
                     yield break;
                 
-                foreach (string ss in s.ValueNames)
+                foreach (string name in key.ValueNames)
                 {
-                    yield return new Version(ss);
+                    yield return new Version(name);
                 }
                 yield break;
             }
@@ -532,10 +532,10 @@ namespace System.Rapi
 
         static RRegistry()
         {
-            RRegistry.ClassesRoot = new RRegistryKey(2147483648u);
-            RRegistry.CurrentUser = new RRegistryKey(2147483649u);
-            RRegistry.LocalMachine = new RRegistryKey(2147483650u);
-            RRegistry.Users = new RRegistryKey(2147483651u);
+            RRegistry.ClassesRoot = new RRegistryKey(HKEY_CLASSES_ROOT);
+            RRegistry.CurrentUser = new RRegistryKey(HKEY_CURRENT_USER);
+            RRegistry.LocalMachine = new RRegistryKey(HKEY_LOCAL_MACHINE);
+            RRegistry.Users = new RRegistryKey(HKEY_USERS);
         }
     }
 
@@ -600,13 +600,12 @@ namespace System.Rapi
         /// </summary>
         public RRegistryKey OpenSubKey(string name)
         {
-            uint u = 0u;
+            uint hkResult = 0u;
             Rapi.Init(false);
-            int i = CeRegOpenKeyEx(_hkey, name, 0, 0u, out u);
-            if (i == 0)
+            int result = CeRegOpenKeyEx(_hkey, name, 0, 0u, out hkResult);
+            if (result == ERROR_SUCCESS)
             {
-                RRegistryKey r = new RRegistryKey(u, true);
-                return r;
+                return new RRegistryKey(hkResult, true);
             }
             return null;
         }
@@ -665,33 +664,33 @@ namespace System.Rapi
                 // Nothing in this getter runs until the sequence is enumerated, and it runs again
                 // on each new enumeration.
                 this.Open();
-                int index = 0, lCur = 0, dwCur = 0;
+                int index = 0, result = 0, type = 0;
                 byte[] data = null;
-                int idx = 0;
-                StringBuilder b;
+                int dataLength = 0;
+                StringBuilder name;
 
                 // Values are fetched one index at a time until the device reports
                 // ERROR_NO_MORE_ITEMS (259). Any other error code throws with that code's message.
                 while (true)
                 {
-                    // A new buffer is created and mem is reset to 256 on every pass, because the
-                    // call overwrites mem with the length of the returned name.
-                    b = new StringBuilder(256);
-                    int mem = 256;
-                    lCur = CeRegEnumValue(
+                    // A new buffer is created and nameLength is reset to 256 on every pass, because
+                    // the call overwrites nameLength with the length of the returned name.
+                    name = new StringBuilder(256);
+                    int nameLength = 256;
+                    result = CeRegEnumValue(
                         _hkey,
                         index,
-                        b,
-                        ref mem, 0, ref dwCur, data, ref idx);
-                    if (lCur == ERROR_NO_MORE_ITEMS)
+                        name,
+                        ref nameLength, 0, ref type, data, ref dataLength);
+                    if (result == ERROR_NO_MORE_ITEMS)
                     {
                         break;
                     }
-                    else if (lCur != ERROR_SUCCESS)
+                    else if (result != ERROR_SUCCESS)
                     {
-                        throw new Exception(Rapi.GetErrorMessage(lCur));
+                        throw new Exception(Rapi.GetErrorMessage(result));
                     }
-                    yield return b.ToString();
+                    yield return name.ToString();
 
                     index++;
                 }

@@ -96,13 +96,13 @@ namespace System.Rapi
         
             get
             {
-                string OSName = this.OSName;
+                string name = this.OSName;
                 // The version string, when present, follows the name after a single space.
                 if (_version != null)
                 {
-                    OSName = OSName + " " + this._version;
+                    name = name + " " + this._version;
                 }
-                return OSName;
+                return name;
             }
         }
 
